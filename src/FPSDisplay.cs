@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour {
+
+	private float deltaTime = 0.0f;
+
+	void Update() {
+		// Moving average: each frame closes 10% of the gap to the latest frame time, steadying the
+		// readout.
+		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+	}
+	
+	void OnGUI() {
+		int w = Screen.width, h = Screen.height;
+		
+		GUIStyle style = new GUIStyle();
+		
+		// Label and font height are 2% of screen height, e.g. 40 px on a 2000 px tall screen.
+		Rect rect = new Rect(0, 0, w, h * 2 / 100);
+		style.alignment = TextAnchor.UpperLeft;
+		style.fontSize = h * 2 / 100;
+		style.normal.textColor = new Color (0.0f, 0.0f, 0.5f, 1.0f);
+		float msec = deltaTime * 1000.0f;
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+		GUI.Label(rect, text, style);
+	}
+}
