@@ -4,7 +4,8 @@ public class LoadScene : MonoBehaviour {
 
 
 	void Start () {
-		// Goes straight to HomeScene on start, so this scene only serves as an entry point.
+		// Hands the catalogue to the store, then goes straight to HomeScene.
+		Soomla.Store.SoomlaStore.Initialize(new InAppAssets());
 		Application.LoadLevel("HomeScene");
 	}
 	

@@ -1,0 +1,7 @@
+using UnityEngine.UI;
+
+public class CanvasPackageLocked : CanvasGame {
+
+	public Text textTitle;
+	public Text textMessage;
+}
