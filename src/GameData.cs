@@ -200,8 +200,8 @@ public class GameData
 
     /// <summary>
     /// Marks pkg finished and the next package unlocked. Returns true only the first time the next
-    /// package gets unlocked. For the last package, or one not in the current group (reference
-    /// match), nothing is marked and false is returned.
+    /// package gets unlocked; false for the last package, or one not in the current group
+    /// (reference match), which have no next package.
     /// </summary>
     public bool CheckClearPackage(Package pkg)
     {
@@ -217,15 +217,14 @@ public class GameData
 
         int nextIdx = pkgIdx + 1;
 
+        Dictionary<string, LevelUserData> data = GetSaveProgress(pkg);
+        if (!data.ContainsKey("finished"))
+        {
+            data["finished"] = new LevelUserData();
+        }
+
         if (nextIdx < GameController.currentPackageGroup.packages.Length)
         {
-
-            Dictionary<string, LevelUserData> data = GetSaveProgress(pkg);
-            if (!data.ContainsKey("finished"))
-            {
-                data["finished"] = new LevelUserData();
-            }
-
             // Uses GameController.currentPackageGroup rather than pkg.modeName to find the next
             // package.
             Package nextPkg = GameController.currentPackageGroup.packages[nextIdx];

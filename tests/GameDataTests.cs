@@ -19,7 +19,7 @@ public class GameDataTests : GameTest
 	}
 
 	[Fact]
-	public void ClearingAPackageUnlocksTheNextOnce()
+	public void ClearingAPackageMarksItFinishedAndUnlocksTheNextOnce()
 	{
 		GameData data = GameData.getSharedGamedata();
 		Package[] packages = GameController.currentPackageGroup.packages;
@@ -29,6 +29,9 @@ public class GameDataTests : GameTest
 		Assert.True(data.CheckPackageUnlocked(packages[1]));
 		Assert.True(data.CheckPackageFinished(packages[0]));
 		Assert.False(data.CheckClearPackage(packages[0]));
+
+		Assert.False(data.CheckClearPackage(packages[4]));
+		Assert.True(data.CheckPackageFinished(packages[4]));
 	}
 
 	[Fact]
