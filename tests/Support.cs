@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,9 +15,13 @@ using Object = UnityEngine.Object;
 public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath = Directory.CreateTempSubdirectory().FullName;
+	/// <summary>What the game logs.</summary>
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
 
 	protected GameTest()
 	{
+		Console.SetOut(log);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		Reset();
 		Host.Init();
@@ -26,9 +31,11 @@ public abstract class GameTest : IDisposable
 	{
 		Reset();
 		Directory.Delete(dataPath, true);
+		Console.SetOut(console);
 	}
 
-	static void Reset()
+	/// <summary>As if the program ended: the objects and the loaded data are gone, the save stays.</summary>
+	protected static void Reset()
 	{
 		foreach (GameObject go in Engine.SceneObjects)
 			Object.Destroy(go);
@@ -39,6 +46,27 @@ public abstract class GameTest : IDisposable
 		GameController.gameStatus = GameController.GameStatus.Playing;
 		GameController.nShowAdmob = 1;
 		GameController.currentPackageGroup = PackageGroup.GetPackageGroup("Normal");
+	}
+
+	/// <summary>Opens a level of the Normal group in GameScene.</summary>
+	protected static string Play(int package, int level)
+	{
+		GameController.currentPackage = GameController.currentPackageGroup.packages[package];
+		GameController.currentLevelIdx = level;
+		return Host.Start("GameScene");
+	}
+
+	protected static Board Board => Engine.SceneObjects.Select(go => go.GetComponent<Board>()).First(b => b);
+
+	protected static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+	/// <summary>Drags the tiles as the level's hint lines say, as a player would.</summary>
+	protected static string Solve()
+	{
+		string screen = "";
+		foreach (MoveData move in Field<List<MoveData>>(Board, "hint"))
+			screen = Host.Do("drag " + move.from.r + " " + move.from.c + " " + (move.to.r < move.from.r ? "up" : move.to.r > move.from.r ? "down" : move.to.c < move.from.c ? "left" : "right"));
+		return screen;
 	}
 
 	/// <summary>Reads the cells of a level's board, as Board and ExportLevel read them.</summary>
