@@ -1,9 +1,7 @@
 // Stand-in for Unity's UI and event types (UnityEngine.UI.Text, Image, Button, InputField, Dropdown;
 // UnityEngine.Events.UnityEvent, UnityAction). Persistent listeners are (target, method name) pairs
 // that Instantiate remaps; listeners added at run time are not copied.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Events
 {

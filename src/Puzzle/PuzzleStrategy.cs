@@ -63,21 +63,12 @@ namespace Puzzle
         }
 
         /// <summary>
-        /// Solves the N x N board given row-major (an empty cell has nodeID -1 or is null) and
+        /// Solves the N x N board given row-major (an empty cell has nodeID -1) and
         /// raises the events before returning.
         /// </summary>
         public void Solve(Node[] nodes, Heuristic heuristic)
         {
-            if (nodes == null)
-            {
-                throw new ArgumentNullException("nodes");
-            }
             int size = (int)Math.Round(Math.Sqrt(nodes.Length));
-            if (size * size != nodes.Length)
-            {
-                throw new ArgumentException("The board must be square.", "nodes");
-            }
-
             Stopwatch watch = Stopwatch.StartNew();
             mSize = size;
             mHeuristic = heuristic;
@@ -105,11 +96,7 @@ namespace Puzzle
             ulong key = 0;
             for (int i = 0; i < nodes.Length; i++)
             {
-                int id = nodes[i] == null ? -1 : Math.Max(nodes[i].nodeID, -1);
-                if (id > 14)
-                {
-                    throw new ArgumentException("Unknown node ID " + id + ".", "nodes");
-                }
+                int id = nodes[i].nodeID;
                 mLocked[i] = id >= 0 && nodes[i].isLocked;
                 key |= (ulong)(id + 1) << (4 * i);
             }
