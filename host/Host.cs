@@ -92,8 +92,8 @@ public static partial class Host
 
 	static string Label(Button button)
 	{
-		Text[] texts = button.gameObject.GetComponentsInChildren<Text>();
-		return texts.Length > 0 ? string.Join(" ", texts.Select(t => t.text)) : button.gameObject.name;
+		string[] texts = button.gameObject.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != "").ToArray();
+		return texts.Length > 0 ? string.Join(" ", texts) : button.gameObject.name;
 	}
 
 	/// <summary>The newest active button whose object name, label or one of its texts is the label.</summary>

@@ -246,7 +246,7 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static string nextScene;
 		public static string sceneName;
-		public static int frameCount;
+		static int frameCount;
 		public static List<string> labels = new List<string>();
 
 		public static void RegisterScene(string name, Action build)
