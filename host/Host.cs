@@ -8,7 +8,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 /// <summary>What Unity's EventTrigger does for a held button: actions on press and on release.</summary>
 public class PointerEvents : MonoBehaviour
