@@ -19,7 +19,7 @@ public static partial class Host
 		registered = true;
 		Engine.RegisterScene("LoadScene", LoadScene);
 		Engine.RegisterScene("HomeScene", HomeScene);
-		Engine.RegisterScene("PackageScene", () => PackageScene(Make("PackageListController", null, typeof(PackageListController)).GetComponent<PackageListController>()));
+		Engine.RegisterScene("PackageScene", PackageScene);
 		Engine.RegisterScene("LevelScene", LevelScene);
 		Engine.RegisterScene("GameScene", GameScene);
 		Engine.RegisterScene("ExportLevel", ExportLevelScene);
@@ -134,9 +134,9 @@ public static partial class Host
 		return list;
 	}
 
-	static void PackageScene(PackageListController list)
+	static void PackageScene()
 	{
-		ListScene(list, "ButtonBackToHome");
+		PackageListController list = ListScene(Make("PackageListController", null, typeof(PackageListController)).GetComponent<PackageListController>(), "ButtonBackToHome");
 		PackagePage page = Make("PackagePage", null, typeof(PackagePage)).GetComponent<PackagePage>();
 		page.layoutPanels = Enumerable.Range(0, 5).Select(i => Make("Panel" + i, page.transform)).ToArray();
 		page.buttonPackagePrefab = Engine.Prefab(PackageButton(false));

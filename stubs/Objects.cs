@@ -170,7 +170,7 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent { get => mParent; set => SetParent(value); }
+		public Transform parent => mParent;
 		public Transform root => mParent == null ? this : mParent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
