@@ -228,7 +228,9 @@ public static partial class Host
 		CanvasPackageComplete complete = Popup<CanvasPackageComplete>("Package completed", ("Continue", null, "ButtonContinue"));
 		complete.textMessage = Text("Message", complete.transform);
 		game.canvasPackageCompletedPrefab = Asset(complete);
-		game.canvasPausedPrefab = Asset(Popup<CanvasGame>("Paused", ("Resume", null, "HidePanelMain")));
+		CanvasGame paused = Popup<CanvasGame>("Paused");
+		Button("Resume", paused.transform, paused, "HidePanelMain").onClick.AddPersistentListener(game, "ButtonResume");
+		game.canvasPausedPrefab = Asset(paused);
 		game.canvasGameOverPrefab = Asset(Popup<CanvasGame>("Game over", ("Replay", game, "RestartGameScene"), ("Levels", game, "BackToLevelScene")));
 		game.canvasGoTextPrefab = Asset(Popup<CanvasGame>("Go!"));
 		game.canvasLoadingPrefab = Asset(Popup<CanvasGame>("Loading"));

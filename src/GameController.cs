@@ -261,7 +261,12 @@ public class GameController : MonoBehaviour {
 			return;
 
 		GoogleAnalyticsManager.GA ().LogEvent ("Game", "Click", "Pause Game", 0);
+		gameStatus = GameStatus.Paused;
 		Canvas newCanvas = GameObject.Instantiate (canvasPausedPrefab) as Canvas;
+	}
+
+	public void ButtonResume() {
+		gameStatus = GameStatus.Playing;
 	}
 
 	public void ButtonHint() {

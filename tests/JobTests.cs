@@ -95,7 +95,8 @@ public class JobTests : GameTest
 	{
 		Play(0, 1);
 		Assert.Contains("Paused", Host.Do("tap Pause"));
-		Host.Do("tap Resume");
+		Assert.Contains("Move 0", Host.Do("drag 2 2 left"));
+		Assert.DoesNotContain("Paused", Host.Do("tap Resume"));
 		Assert.Contains("Move 1", Host.Do("drag 2 2 left"));
 		Assert.Contains("Move 0", Host.Do("tap Restart"));
 		Assert.StartsWith("== LevelScene ==", Host.Do("tap Back"));
