@@ -31,7 +31,7 @@ public class ExportLevel:MonoBehaviour
 				
 				exportFolderName = Application.persistentDataPath + "/";
 				
-				foldername = foldername + fieldPack.text + "/";
+				foldername = "Levels/Normal/" + fieldPack.text + "/";
 				
 				mStrategy = new Puzzle.PuzzleStrategy ();
 				mHeuristic = Puzzle.Heuristic.ManhattanDistance;
@@ -85,7 +85,7 @@ public class ExportLevel:MonoBehaviour
 								
 								textLog.text = "LEVEL " + iLevel + " SAVE TO FILE";
 						} else {
-								textLog.text = "LEVEL " + iLevel + " NOT SOLVED";
+								textLog.text = "LEVEL " + iLevel + (File.Exists (exportFolderName + iLevel + ".txt") ? " SOLVED ALREADY" : " NOT SOLVED");
 						}
 						solvedStates = null;
 						iLevel++;
@@ -109,6 +109,9 @@ public class ExportLevel:MonoBehaviour
 				solvedStates = null;
 				Debug.Log ("==== SOLVE ====" + filename);
 				TextAsset levelText = Resources.Load (foldername + filename) as TextAsset;
+				if (levelText == null) {
+						return;
+				}
 				
 				string str = levelText.text;
 				

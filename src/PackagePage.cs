@@ -90,8 +90,8 @@ public class PackagePage : MonoBehaviour
 						Canvas canvasPopup = Instantiate(canvasPackageLocked);
 						CanvasPackageLocked canvasLockPackage = canvasPopup.gameObject.GetComponent<CanvasPackageLocked>();
 						
-						canvasLockPackage.textTitle.text = pack.name;
-						canvasLockPackage.textMessage.text = "Clear " + prevPackage.name + " to play this pack";
+						canvasLockPackage.textTitle.text = pack.displayName;
+						canvasLockPackage.textMessage.text = "Clear " + prevPackage.displayName + " to play this pack";
 					}
 					
 					break;

@@ -20,7 +20,7 @@ public class PipeCirlce : Pipe {
 			UpdateAngle (dt);
 			didEnd = false;
 		} else {
-			if (startPoint.Equals (point1)) {
+			if (startPoint == point1) {
 				pos = point2.position;
 			} else {
 				pos = point1.position;

@@ -11,8 +11,14 @@ public static class SaveLoad
 		BinaryFormatter bf = new BinaryFormatter();
 		
 		FileStream file = File.Create(Application.persistentDataPath + "/savedGames.gd");
-		bf.Serialize(file, savedGame);
-		file.Close();
+		try
+		{
+			bf.Serialize(file, savedGame);
+		}
+		finally
+		{
+			file.Close();
+		}
 	}
 	
 	public static GameData LoadGame ()

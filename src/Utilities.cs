@@ -86,6 +86,8 @@ public class Utilities : MonoBehaviour
 			currentTime += Time.deltaTime;
 			yield return null;
 		}
+		
+		text.color = new Color(text.color.r, text.color.g, text.color.b, 0);
 	}
 	
 	public static IEnumerator CoroutineFadeOutImage(UnityEngine.UI.Image image, float waitTime)
@@ -101,6 +103,8 @@ public class Utilities : MonoBehaviour
 			currentTime += Time.deltaTime;
 			yield return null;
 		}
+		
+		image.color = new Color(image.color.r, image.color.g, image.color.b, 0);
 	}
 	
 	public static IEnumerator CoroutineFadeInImage(UnityEngine.UI.Image image, float waitTime)

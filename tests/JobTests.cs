@@ -42,7 +42,7 @@ public class JobTests : GameTest
 		string screen = Host.Start("PackageScene");
 		Assert.Contains("[Levels A 3/180] Finished\n[Levels B 0/180]\n[Levels C] Lock", screen);
 		Assert.Contains("\n3\n", screen);
-		Assert.Contains("Clear Basic B to play this pack", Host.Do("tap Levels C"));
+		Assert.Contains("Clear Levels B to play this pack", Host.Do("tap Levels C"));
 		Host.Do("tap Close");
 		Assert.Contains("Levels B", Host.Do("tap Levels B"));
 		Assert.StartsWith("== PackageScene ==", Host.Do("tap Back"));
@@ -214,6 +214,11 @@ public class JobTests : GameTest
 		Assert.Equal(File.ReadAllText(shipped + "59.txt"), File.ReadAllText(Path.Combine(dataPath, "59.txt")));
 		Assert.Equal(File.ReadAllText(shipped + "60.txt"), File.ReadAllText(Path.Combine(dataPath, "60.txt")));
 		Assert.Contains("==== SOLVE ====60", log.ToString());
+
+		// A second run in the same session still reads the pack's levels.
+		Host.Do("type Level 58");
+		Host.Do("tap Run");
+		Assert.Equal(File.ReadAllText(shipped + "58.txt"), File.ReadAllText(Path.Combine(dataPath, "58.txt")));
 	}
 
 	[Fact]
@@ -224,5 +229,11 @@ public class JobTests : GameTest
 		Play(0, 1);
 		Assert.Contains("(30 fps)", Host.Do("wait 3"));
 		Assert.DoesNotContain("exception", log.ToString());
+
+		// A curve with no start point yet ends at once, at its first point.
+		PipeCirlce pipe = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Tile3"))).GetComponent<Tile>().pipe as PipeCirlce;
+		bool didEnd = false;
+		Assert.Equal(pipe.point1.position, pipe.UpdateBallPosition(0.1f, ref didEnd));
+		Assert.True(didEnd);
 	}
 }

@@ -28,4 +28,16 @@ public class PuzzleTests : GameTest
 		Assert.Equal(-1, steps);
 		Assert.Null(states);
 	}
+
+	[Fact]
+	public void ShuffleCanLeaveAnElementInPlace()
+	{
+		Puzzle.LinearShuffle<int> shuffle = new Puzzle.LinearShuffle<int>();
+		Assert.Contains(Enumerable.Range(0, 50).Select(_ =>
+		{
+			int[] array = { 0, 1 };
+			shuffle.Shuffle(array);
+			return array[0];
+		}), first => first == 0);
+	}
 }

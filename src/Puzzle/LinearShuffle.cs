@@ -21,9 +21,8 @@ namespace Puzzle
         {
             for (int i = 0, randomIndex; i < array.Length; i++)
             {
-                // The upper bound of Random.Next is exclusive. At i = 0, Next(0, 0) returns 0 and
-                // the element swaps with itself.
-                randomIndex = NextRandom(0, i);
+                // The upper bound of Random.Next is exclusive, so i + 1 lets element i stay put.
+                randomIndex = NextRandom(0, i + 1);
                 Swap(array, i, randomIndex);
             }
         }
