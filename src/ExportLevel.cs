@@ -144,11 +144,11 @@ public class ExportLevel:MonoBehaviour
 														
 														string value = cc [0].Value.Replace ("(", string.Empty).Replace (")", string.Empty);
 														string[] values = value.Split (',');
-														int val0 = int.Parse (values [0]);
-														Puzzle.Node node = new Puzzle.Node (val0, false);
-														if (val0 >= 0) { 
-																int val1 = int.Parse ( values [1]);
-																node.isLocked = (val1 == 1);
+														int tileID = int.Parse (values [0]);
+														Puzzle.Node node = new Puzzle.Node (tileID, false);
+														if (tileID >= 0) { 
+																int lockValue = int.Parse ( values [1]);
+																node.isLocked = (lockValue == 1);
 														}
 														listNode.Add (node);
 												}
